@@ -12,6 +12,8 @@ namespace Plugin.Sdk.Services
     /// </summary>
     public abstract class BaseConfigurationService<T> where T : class
     {
+        private static readonly XmlSerializer Serializer = new XmlSerializer(typeof(T));
+
         private readonly IPluginIntegrationService _integrationService;
         private readonly IAppCache _appCache;
         private readonly ILogger _logger;
@@ -43,7 +45,7 @@ namespace Plugin.Sdk.Services
             Directory.CreateDirectory(Path.GetDirectoryName(path));
 
             using (var stream = File.Create(path))
-                new XmlSerializer(typeof(T)).Serialize(stream, config);
+                Serializer.Serialize(stream, config);
 
             _appCache.Add(CacheKey, config);
             _logger.Information("Saved {ConfigPath}", path);
@@ -63,7 +65,7 @@ namespace Plugin.Sdk.Services
                 return null;
 
             using (var stream = File.OpenRead(path))
-                return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
+                return (T)Serializer.Deserialize(stream);
         }
     }
 }
