@@ -219,11 +219,12 @@ namespace Plugin.App.Wpf.ViewModels
                             });
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        _logger.Error(ex, ex.Message);
                         Dispatcher.Invoke(() =>
                         {
-                            new NotificationDialog("ОШИБКА", "Проверьте корректность введенных данных.", "Назад").ShowDialog();
+                            new NotificationDialog("ОШИБКА", ex.Message, "Назад").ShowDialog();
                             return;
                         });
                     }
