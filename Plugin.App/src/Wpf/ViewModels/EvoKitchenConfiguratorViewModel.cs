@@ -72,12 +72,10 @@ namespace Plugin.App.Wpf.ViewModels
                 LoadConfigCommand.ThrownExceptions.Subscribe(ex =>
                 {
                     _logger.Error(ex, ex.Message);
-                    return;
                 }),
                 SaveConfigCommand.ThrownExceptions.Subscribe(ex =>
                 {
                     _logger.Error(ex, ex.Message);
-                    return;
                 }),
             };
         }
@@ -199,7 +197,6 @@ namespace Plugin.App.Wpf.ViewModels
                             {
                                 new NotificationDialog("ПЛАГИН УСПЕШНО АКТИВИРОВАН", "", "ХОРОШО").ShowDialog();
                                 ((Window)(HostScreen as AppRouterScreen).View).Close();
-                                return;
                             });
                         }
                         else if (response.StatusCode == HttpStatusCode.Unauthorized)
@@ -207,7 +204,6 @@ namespace Plugin.App.Wpf.ViewModels
                             Dispatcher.Invoke(() =>
                             {
                                 new NotificationDialog("ОШИБКА", "Не удалось отправить данные, проверьте подключение к интернету.", "НАЗАД").ShowDialog();
-                                return;
                             });
                         }
                         else
@@ -215,7 +211,6 @@ namespace Plugin.App.Wpf.ViewModels
                             Dispatcher.Invoke(() =>
                             {
                                 new NotificationDialog("ОШИБКА", "Проверьте корректность введенных данных.", "Назад").ShowDialog();
-                                return;
                             });
                         }
                     }
@@ -225,7 +220,6 @@ namespace Plugin.App.Wpf.ViewModels
                         Dispatcher.Invoke(() =>
                         {
                             new NotificationDialog("ОШИБКА", ex.Message, "Назад").ShowDialog();
-                            return;
                         });
                     }
                 }), RxApp.MainThreadScheduler);
