@@ -145,13 +145,13 @@ namespace Plugin.App.Wpf.ViewModels
                 IsBoosted = false;
                 IsConfigurated = false;
 
-                var logResponse = PluginContext.Container
+                var statusResponse = PluginContext.Container
                     .Resolve<ISettingsClient>(new NamedParameter("evoKitchenConfig", _config.AddToken(_operationService, _logger)))
                     .GetStatus();
 
                 // Any status other than 200 counts as not configured; no distinction is drawn
                 // between error codes.
-                if (logResponse.StatusCode == HttpStatusCode.OK)
+                if (statusResponse.StatusCode == HttpStatusCode.OK)
                     IsConfigurated = true;
             }, RxApp.MainThreadScheduler);
         }
