@@ -12,18 +12,14 @@ namespace Plugin.App.Helpers
     {
         static string GetTerminalId(IOperationService operations, ILogger logger)
         {
-            Guid terminalId;
-
             try
             {
-                terminalId = operations.GetHostTerminal().Id;
-                return terminalId.ToString();
+                return operations.GetHostTerminal().Id.ToString();
             }
             catch (Exception e)
             {
                 logger.Warning("Failed to get host terminal id: {ErrorMessage}", e.Message);
-                terminalId = Guid.Empty;
-                return terminalId.ToString();
+                return Guid.Empty.ToString();
             }
         }
 
