@@ -32,9 +32,8 @@ namespace Clients.EvoKitchen.Clients
                     Method = Method.Put
                 };
 
-                // The cast makes RestSharp serialize the string as the body, with no separate
-                // content type.
-                request.AddBody((object)categories);
+                // RestSharp serializes the string as the body, with no separate content type.
+                request.AddBody(categories);
 
                 // Retry arguments 3 and 1 go to SafeExecute; the typed response is discarded.
                 RestClient.SafeExecute<SettingsData>(request, Logger, 3, 1);
@@ -58,7 +57,7 @@ namespace Clients.EvoKitchen.Clients
 
                 // Same body handling as categories: the string is passed through as the body
                 // object.
-                request.AddBody((object)items);
+                request.AddBody(items);
 
                 RestClient.SafeExecute<SettingsData>(request, Logger, 3, 1);
             }
